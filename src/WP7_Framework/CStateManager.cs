@@ -12,6 +12,19 @@ namespace WP7_Framework
         static CStateManager instance;
         private List<IBaseState> gameStates;
 
+        /// <summary>
+        /// The values that the states return from Update, for Game1 to switch on
+        /// </summary>
+        public enum EStateSelection
+        {
+            MAIN_MENU_STATE = 2,
+            LEVEL_SELECT_STATE = 3,
+            GAMEPLAY_STATE = 4,
+            PAUSE_MENU_STATE = 5,
+            BACK_TO_GAME_STATE = 6,
+            RELOAD_LEVEL_STATE = 7
+        }
+
         private CStateManager()
         {
             gameStates = new List<IBaseState>();

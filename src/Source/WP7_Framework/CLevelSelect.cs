@@ -9,24 +9,24 @@ using Microsoft.Xna.Framework.Content;
 
 namespace WP7_Framework
 {
+    public class CSaveData
+    {
+        public bool m_bKeyOne;
+        public bool m_bKeyTwo;
+        public bool m_bKeyThree;
+        public int m_nNumKeysToUnlock;
+
+        public CSaveData(bool bOne, bool bTwo, bool bThree,int nKeysToUnlock)
+        {
+            m_bKeyOne = bOne;
+            m_bKeyTwo = bTwo;
+            m_bKeyThree = bThree;
+            m_nNumKeysToUnlock = nKeysToUnlock;
+        }
+    }
+
     class CLevelSelect : IMenuScreen
     {
-        public class CLevelKeys
-        {
-            public bool m_bKeyOne;
-            public bool m_bKeyTwo;
-            public bool m_bKeyThree;
-            public int m_nNumberOfKeysToUnlock;
-
-            public CLevelKeys(bool bOne, bool bTwo, bool bThree,int nKeysToUnlock)
-            {
-                m_bKeyOne = bOne;
-                m_bKeyTwo = bTwo;
-                m_bKeyThree = bThree;
-                m_nNumberOfKeysToUnlock = nKeysToUnlock;
-            }
-        }
-
         private IMenuScreen.EScreenType m_eReturnType;          // This item dictates where we go back to 
         private Rectangle m_rBoundingRect;                      // This is the area that becomes valid to touch 
         

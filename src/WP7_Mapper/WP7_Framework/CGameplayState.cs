@@ -201,6 +201,7 @@ namespace WP7_Framework
         {
             m_cLevel.Draw(m_cPlayer);
             m_cPlayer.Draw();
+            m_cPauseButton.Draw();
 
             if (m_cPlayer.IsIdle())
             {

@@ -64,6 +64,7 @@ namespace WP7_Framework
             graphics.PreferMultiSampling     = true;              
             graphics.ApplyChanges();                    
             TouchPanel.EnabledGestures = GestureType.Tap | GestureType.FreeDrag;
+            TouchPanel.EnableMouseGestures = true;
             clearColor = Color.Black;
             m_cTheGame = this;
 
