@@ -37,7 +37,7 @@ namespace WP7_Framework.Tests
             {
                 m_cGame = Post(() =>
                 {
-                    CStateManager.GetInstance.ClearStates();
+                    NewStart();
                     var cGame = new Game1();
                     cGame.SetDimensions(800, 480, 0);
                     cGame.RunOneFrame();
@@ -61,6 +61,13 @@ namespace WP7_Framework.Tests
             var cTask = new TaskCompletionSource<T>();
             m_cQueue.Add(() => { try { cTask.SetResult(fAction()); } catch (Exception e) { cTask.SetException(e); } });
             return cTask.Task;
+        }
+
+        /// <summary>Forgets what a start of the program leaves in the singletons, as a new process would.</summary>
+        public static void NewStart()
+        {
+            CStateManager.GetInstance.ClearStates();
+            Set(null, "instance", null, typeof(CApplicationSettings));
         }
 
         /// <summary>Ends the game; the next Run starts a new one, as a new start of the program.</summary>

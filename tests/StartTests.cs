@@ -9,6 +9,7 @@ namespace WP7_Framework.Tests
         public void ProgramStartsOnTheSplashThenReachesTheMainMenu()
         {
             GameHost.Stop();
+            GameHost.NewStart();
             Type tProgram = typeof(Game1).Assembly.GetType("WP7_Framework.Program");
             var cMain = GameHost.Post(() => GameHost.Call(null, tProgram, "Main", (object)new string[0]));
 
