@@ -75,5 +75,42 @@ namespace WP7_Framework.Tests
             Seconds(1.2f);
             Assert.IsType<CLevelSelect>(Screen());
         }
+    
+        [Fact]
+        public void LevelSelectStartsOnlyUnlockedLevelsAndScrollsByDrag()
+        {
+            GameplayTests.NoProgress();
+            ToMainMenu();
+            Press(Keys.Enter);
+            Seconds(1.2f);
+            var cLevels = (CLevelSelect)Screen();
+            var cEntries = (List<TLevelSelectEntry>)Get(cLevels, "m_cLevelSelectEntries");
+            Assert.Equal(new[] { "Level 1", "Level 2" }, cEntries.Select(e => e.m_szDisplayName));
+            Assert.False(cEntries[0].m_bLocked);
+            Assert.True(cEntries[1].m_bLocked);
+            Assert.Equal(2, cEntries[1].m_nNumKeysToUnlock);
+
+            // the locked level does not start
+            Press(Keys.Down);
+            Press(Keys.Enter);
+            Seconds(1.0f);
+            Assert.Same(cLevels, Screen());
+
+            // a drag moves the list with the finger
+            var vBefore = (Microsoft.Xna.Framework.Vector2)Get(cLevels, "m_vOriginPoint");
+            Touch(Microsoft.Xna.Framework.Input.Touch.TouchLocationState.Pressed, new Microsoft.Xna.Framework.Vector2(400, 300));
+            Frames(1);
+            Touch(Microsoft.Xna.Framework.Input.Touch.TouchLocationState.Moved, new Microsoft.Xna.Framework.Vector2(400, 380));
+            Frames(1);
+            Touch(Microsoft.Xna.Framework.Input.Touch.TouchLocationState.Released, new Microsoft.Xna.Framework.Vector2(400, 380));
+            Frames(3);
+            var vAfter = (Microsoft.Xna.Framework.Vector2)Get(cLevels, "m_vOriginPoint");
+            Assert.True(vAfter.Y > vBefore.Y);
+
+            // a tap on the unlocked level starts it
+            Tap(vAfter.X + 20, vAfter.Y + 10);
+            Frames(2);
+            Assert.IsType<CGameplayState>(Top());
+        }
     }
 }

@@ -31,5 +31,19 @@ namespace WP7_Framework.Tests
             GameHost.Hold();
             CStateManager.GetInstance.ClearStates();
         }
+    
+        [Fact]
+        public void CtrlFTogglesFullScreenOncePerPress()
+        {
+            GameHost.Frames(1);
+            Assert.False(Game1.graphics.IsFullScreen);
+            GameHost.Hold(Keys.LeftControl, Keys.F);
+            GameHost.Frames(2);
+            Assert.True(Game1.graphics.IsFullScreen);
+            GameHost.Hold();
+            GameHost.Frames(1);
+            GameHost.Press(Keys.RightControl, Keys.F);
+            Assert.False(Game1.graphics.IsFullScreen);
+        }
     }
 }
