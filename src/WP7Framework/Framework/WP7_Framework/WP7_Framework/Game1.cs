@@ -65,6 +65,7 @@ namespace WP7_Framework
             graphics.ApplyChanges();                    
             TouchPanel.EnabledGestures = GestureType.Tap | GestureType.FreeDrag;
             TouchPanel.EnableMouseGestures = true;
+            Components.Add(new MouseTouchPanel(this));
             clearColor = Color.Black;
             m_cTheGame = this;
 
