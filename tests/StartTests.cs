@@ -5,8 +5,14 @@ namespace WP7_Framework.Tests
 {
     public class StartTests
     {
+        /// <summary>The top state, read from outside the game's loop while it may be changing.</summary>
+        static IBaseState Top()
+        {
+            try { return GameHost.Top(); } catch (ArgumentOutOfRangeException) { return null; }
+        }
+
         [Fact]
-        public void ProgramStartsOnTheSplashThenReachesTheMainMenu()
+        public async Task ProgramStartsOnTheSplashThenReachesTheMainMenu()
         {
             GameHost.Stop();
             GameHost.NewStart();
@@ -15,19 +21,19 @@ namespace WP7_Framework.Tests
 
             var tWatch = System.Diagnostics.Stopwatch.StartNew();
             bool bSawSplash = false;
-            while (!(GameHost.Top() is CMainMenuState) && tWatch.Elapsed.TotalSeconds < 30)
+            while (!(Top() is CMainMenuState) && tWatch.Elapsed.TotalSeconds < 30)
             {
-                bSawSplash |= GameHost.Top() is CSplashState;
+                bSawSplash |= Top() is CSplashState;
                 Thread.Sleep(20);
             }
             Assert.True(bSawSplash);
-            Assert.IsType<CMainMenuState>(GameHost.Top());
+            Assert.IsType<CMainMenuState>(Top());
             Assert.Equal(800, Game1.graphics.PreferredBackBufferWidth);
 
             // Escape on the main menu ends the game: Program.Main returns
             Thread.Sleep(1000);
             GameHost.Hold(Keys.Escape);
-            Assert.True(cMain.Wait(10000));
+            Assert.Same(cMain, await Task.WhenAny(cMain, Task.Delay(10000)));
             GameHost.Hold();
             CStateManager.GetInstance.ClearStates();
         }

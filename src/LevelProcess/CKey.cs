@@ -9,7 +9,6 @@ namespace WP7_Framework
     {
         public Rectangle m_rSourceRect;
 
-        private int m_nID;
         private bool m_bAlreadyCollected;
         private CPointEmitter m_cFX;
         private CCamera m_cCamera;
@@ -32,7 +31,6 @@ namespace WP7_Framework
             m_cColor = cColor;
             m_rSourceRect = rSource;
             m_rDestinationRect = rDestination;
-            m_nID = nID;
             m_cFX = cFX;
 
             m_cCamera = CCamera.GetInstance;

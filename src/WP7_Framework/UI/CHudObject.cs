@@ -7,7 +7,7 @@ namespace WP7_Framework
     /// </summary>
     public class CHudObject : IBaseObject
     {
-        public Rectangle m_rSourceRect;
+        private Rectangle m_rSourceRect;
         private bool m_bTurnedOn;
 
         public bool TurnedOn

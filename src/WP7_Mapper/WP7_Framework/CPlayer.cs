@@ -46,6 +46,7 @@ namespace WP7_Framework
             m_cRunAnimation = new CAnimation("Animations/run.ani", CAnimation.EAnimationType.ANIMATION_RUN, m_rDestinationRect.Width, m_rDestinationRect.Height);
             m_cJumpAnimation = new CAnimation("Animations/jump.ani", CAnimation.EAnimationType.ANIMATION_JUMP, m_rDestinationRect.Width, m_rDestinationRect.Height);
 
+            // idle at the spawn point as after a death, but alive
             KillPlayer(vSpawnPoint);
             m_bIsDead = false;
         }
