@@ -101,6 +101,9 @@ namespace WP7_Framework.Tests
         public void PauseResumesRestartsAndLeavesForTheMenus()
         {
             NoProgress();
+            // the looping song, carried on from other tests, could be at its end, where a pause is lost;
+            // stopped, the level plays it from its start, and Escape comes long before that end
+            Run(() => MediaPlayer.Stop());
             StartLevel(0);
             Press(Keys.Space);
             Seconds(0.5f);
