@@ -61,20 +61,29 @@ namespace WP7_Framework
                 {
                     BinaryReader reader = new BinaryReader(stream);
 
-                    if (stream.Length > 0)
+                    try
                     {
-                        // Check the maximum number of things we're saving
-                        int nSettingsCount = reader.ReadInt32();
-
-                        // Go through loading the Key and the Value
-                        for (int i = 0; i < nSettingsCount; i++)
+                        if (stream.Length > 0)
                         {
-                            AddSetting(reader.ReadString(), reader.ReadInt32());
+                            // Check the maximum number of things we're saving
+                            int nSettingsCount = reader.ReadInt32();
+
+                            // Go through loading the Key and the Value
+                            for (int i = 0; i < nSettingsCount; i++)
+                            {
+                                AddSetting(reader.ReadString(), reader.ReadInt32());
+                            }
                         }
                     }
-
-                    reader.Close();
-                    stream.Close();
+                    catch (EndOfStreamException)
+                    {
+                        // A save cut short keeps the settings read before its end; the next Save writes them whole
+                    }
+                    finally
+                    {
+                        reader.Close();
+                        stream.Close();
+                    }
                 }
             }
         }
@@ -148,20 +157,26 @@ namespace WP7_Framework
             {
                 BinaryWriter writer = new BinaryWriter(stream);
 
-                // Write the amount of settings we have
-                int nSettingsCount = m_cCurrentSettings.Count;
-                writer.Write(nSettingsCount);
-
-                // Get the Dictionary rolling so we can save all the settings in it
-                foreach (KeyValuePair<string, int> p in m_cCurrentSettings)
+                try
                 {
-                    writer.Write(p.Key);
-                    writer.Write(p.Value);
-                }
+                    // Write the amount of settings we have
+                    int nSettingsCount = m_cCurrentSettings.Count;
+                    writer.Write(nSettingsCount);
+
+                    // Get the Dictionary rolling so we can save all the settings in it
+                    foreach (KeyValuePair<string, int> p in m_cCurrentSettings)
+                    {
+                        writer.Write(p.Key);
+                        writer.Write(p.Value);
+                    }
                 
-                writer.Flush();
-                writer.Close();
-                stream.Close();
+                    writer.Flush();
+                }
+                finally
+                {
+                    writer.Close();
+                    stream.Close();
+                }
             }
         }
     }

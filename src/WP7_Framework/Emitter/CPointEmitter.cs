@@ -260,7 +260,7 @@ namespace WP7_Framework
             if (m_fSpawnTimer >= m_fSpawnRate)
             {
                 m_fSpawnTimer = 0.0f;
-                if (m_nNumberOfParticlesSpawned <= m_nMaxParticlesToSpawn || (m_bIsLooping && !m_bPaused))
+                if (m_nNumberOfParticlesSpawned < m_nMaxParticlesToSpawn || (m_bIsLooping && !m_bPaused))
                 {
                     int nIndex = m_cInactiveParticles.Count - 1;
 

@@ -35,6 +35,8 @@ namespace WP7_Framework
 
         public override int Update(GameTime gameTime)
         {
+            m_bIsVisible = false;
+
             if (m_rDestinationRect.Intersects(m_cCamera.GetRect()))
             {
                 m_bIsVisible = true;

@@ -4,7 +4,7 @@ namespace WP7_Framework
     {
         public CPauseState()
         {
-
+            m_eStateType = EStateType.PAUSE;
         }//end constructor
 
         public override int Update(Microsoft.Xna.Framework.GameTime gameTime)

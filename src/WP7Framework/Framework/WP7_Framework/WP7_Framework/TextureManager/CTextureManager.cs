@@ -86,7 +86,7 @@ namespace WP7_Framework
 
         public void Draw(int ImageID, Vector2 position, Rectangle sourceRect, Color color, float rotation, Vector2 origin, float scale, float layer)
         {            
-            theSpriteBatch.Draw(textures[ImageID], position, null, color, rotation, origin, scale, SpriteEffects.None, layer);
+            theSpriteBatch.Draw(textures[ImageID], position, sourceRect, color, rotation, origin, scale, SpriteEffects.None, layer);
         }
 
         public void Draw(int ImageID, Vector2 vPosition, Rectangle rSourceRect)
