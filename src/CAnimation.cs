@@ -57,30 +57,30 @@ namespace WP7_Framework
             m_bIsPlaying = true;
             m_eAnimationType = eAniType;
 
-            Stream bine = TitleContainer.OpenStream(szAnimationFileName);
+            Stream stream = TitleContainer.OpenStream(szAnimationFileName);
             m_cTextureManager = CTextureManager.GetInstance;
-            if (bine != null)
+            if (stream != null)
             {
                 //load animation contents
-                bine.Position = 0;
-                BinaryReader bin = new BinaryReader(bine);
-                String szSpriteFileName = bin.ReadString();
+                stream.Position = 0;
+                BinaryReader cReader = new BinaryReader(stream);
+                String szSpriteFileName = cReader.ReadString();
                 m_nSpriteSheet = CTextureManager.GetInstance.LoadTexture("Animations//" +
                     szSpriteFileName);
 
-                m_nNumberOfFrames = bin.ReadInt32();
+                m_nNumberOfFrames = cReader.ReadInt32();
                 m_cFrames = new CFrame[m_nNumberOfFrames];
 
                 for (int i = 0; i < m_nNumberOfFrames; ++i)
                 {
                     m_cFrames[i] = new CFrame();
-                    m_cFrames[i].m_rSource.X = bin.ReadInt32();
-                    m_cFrames[i].m_rSource.Y = bin.ReadInt32();
-                    m_cFrames[i].m_rSource.Width = bin.ReadInt32();
-                    m_cFrames[i].m_rSource.Height = bin.ReadInt32();
-                    m_cFrames[i].m_vOrigin.X = bin.ReadInt32();
-                    m_cFrames[i].m_vOrigin.Y = bin.ReadInt32();
-                    m_cFrames[i].m_fTweenTime = bin.ReadSingle();
+                    m_cFrames[i].m_rSource.X = cReader.ReadInt32();
+                    m_cFrames[i].m_rSource.Y = cReader.ReadInt32();
+                    m_cFrames[i].m_rSource.Width = cReader.ReadInt32();
+                    m_cFrames[i].m_rSource.Height = cReader.ReadInt32();
+                    m_cFrames[i].m_vOrigin.X = cReader.ReadInt32();
+                    m_cFrames[i].m_vOrigin.Y = cReader.ReadInt32();
+                    m_cFrames[i].m_fTweenTime = cReader.ReadSingle();
                     m_cFrames[i].m_fTweenTime = 0.07f;
                     int nNumPixels = m_cFrames[i].m_rSource.Width * m_cFrames[i].m_rSource.Height;
                     m_cFrames[i].m_cTextureData = new Color[nNumPixels];
@@ -88,7 +88,7 @@ namespace WP7_Framework
                         m_cFrames[i].m_cTextureData, 0, nNumPixels);
                 }
 
-                bin.Close();
+                cReader.Close();
             }
         }
 

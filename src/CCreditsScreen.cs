@@ -24,8 +24,8 @@ namespace WP7_Framework
             float fHeightRatio = Game1.ScreenHeight / 480.0f;
 
             m_fTransitionTime = fTransitionTime;
-            m_nStartAlpha = nStartAlpha;
-            m_nCurrentAlpha = m_nStartAlpha;
+            m_fStartAlpha = nStartAlpha;
+            m_fCurrentAlpha = m_fStartAlpha;
 
             m_bTransitionOff = false;
             m_bTransitionOn = true;
@@ -42,7 +42,7 @@ namespace WP7_Framework
 
            m_cAllEntries =  new List<TMenuEntry>();
 
-           float nOffset = 0.0f;
+           float fOffset = 0.0f;
 
            string[] szEntryTexts = { "CREATED BY", "      Sam and Robin Fenwick", " ", "SPECIAL THANKS", "      Taylor Marsh" };
            
@@ -50,10 +50,10 @@ namespace WP7_Framework
            int nSize = szEntryTexts.GetLength(0);
            for (int i = 0; i < nSize; ++i)
            {
-               TMenuEntry cMenuEntry = new TMenuEntry(szEntryTexts[i], new Vector2(vOriginPoint.X, vOriginPoint.Y + nOffset), "Menus/rjs_button_half", cSpriteFont, null);
+               TMenuEntry cMenuEntry = new TMenuEntry(szEntryTexts[i], new Vector2(vOriginPoint.X, vOriginPoint.Y + fOffset), "Menus/rjs_button_half", cSpriteFont, null);
 
                m_cAllEntries.Add(cMenuEntry);
-               nOffset += fTweenOffset;
+               fOffset += fTweenOffset;
            }
 
            m_cBack = new TMenuEntry("Esc", new Vector2(600 * fWidthRatio, 375 * fHeightRatio), "Menus/rjs_button_half", cSpriteFont, null);
@@ -110,14 +110,14 @@ namespace WP7_Framework
             {                
                 DrawTextOutline(sSpriteBatch, cSpriteFont, i);
 
-                sSpriteBatch.DrawString(cSpriteFont, m_cAllEntries[i].m_szEntryName, m_vOriginPoint + m_cAllEntries[i].m_vOffset, m_colorNotSelected * m_nCurrentAlpha);
+                sSpriteBatch.DrawString(cSpriteFont, m_cAllEntries[i].m_szEntryName, m_vOriginPoint + m_cAllEntries[i].m_vOffset, m_colorNotSelected * m_fCurrentAlpha);
             }
 
             // Back button
             Rectangle cRect = new Rectangle((int)(m_cBack.m_rBackgroundRect.X ), (int)(m_cBack.m_rBackgroundRect.Y), (int)(m_cBack.m_rBackgroundRect.Width), (int)(m_cBack.m_rBackgroundRect.Height));
-            CTextureManager.GetInstance.Draw(m_cBack.m_nBackgroundImage, cRect, Color.White * m_nCurrentAlpha);
-            sSpriteBatch.DrawString(cSpriteFont, m_cBack.m_szEntryName, m_cBack.m_vOffset + new Vector2(8,2), Color.Black * m_nCurrentAlpha);
-            sSpriteBatch.DrawString(cSpriteFont, m_cBack.m_szEntryName, m_cBack.m_vOffset, m_colorNotSelected * m_nCurrentAlpha);
+            CTextureManager.GetInstance.Draw(m_cBack.m_nBackgroundImage, cRect, Color.White * m_fCurrentAlpha);
+            sSpriteBatch.DrawString(cSpriteFont, m_cBack.m_szEntryName, m_cBack.m_vOffset + new Vector2(8,2), Color.Black * m_fCurrentAlpha);
+            sSpriteBatch.DrawString(cSpriteFont, m_cBack.m_szEntryName, m_cBack.m_vOffset, m_colorNotSelected * m_fCurrentAlpha);
         }
     }
 }

@@ -7,7 +7,7 @@ namespace WP7_Framework
     {
         public Rectangle m_rSourceRect;
         Rectangle m_rDrawRect;
-        Rectangle m_vCurrentOffset;
+        Rectangle m_rCurrentOffset;
         CCamera m_cCamera;
 
         bool m_bIsVisible;
@@ -57,7 +57,7 @@ namespace WP7_Framework
         public bool CanCollide()            { return (m_bIsPlatform && m_bIsVisible ) || (m_bIsCollidable && m_bIsVisible); }   // Return true if either is true
         public bool CanKill()               { return m_bIsTrap && m_bIsVisible; }
         public bool FinishInSight()         { return m_bIsGoal && m_bIsVisible; }
-        public Rectangle GetCollisionRect() { return m_vCurrentOffset; }
+        public Rectangle GetCollisionRect() { return m_rCurrentOffset; }
         
         /// <summary>
         /// Creates a level object from its tile, rectangles, optional event trigger and type flags
@@ -91,22 +91,22 @@ namespace WP7_Framework
                 m_cPixels = null;
             }
 
-            m_vCurrentOffset = new Rectangle(rDestinationRect.X, rDestinationRect.Y, rDestinationRect.Width, rDestinationRect.Height); 
+            m_rCurrentOffset = new Rectangle(rDestinationRect.X, rDestinationRect.Y, rDestinationRect.Width, rDestinationRect.Height); 
         }
 
         public override int Update(GameTime gameTime)
         {
             m_bIsVisible = false;
 
-            if(m_vCurrentOffset.Intersects(m_cCamera.GetRect()))
+            if(m_rCurrentOffset.Intersects(m_cCamera.GetRect()))
             {
                 m_bIsVisible = true;
             }
 
             if(m_cEventRef != null)
             {
-                m_vCurrentOffset.X = m_rDestinationRect.X - (int)m_cEventRef.GetCurrentOffset().X;
-                m_vCurrentOffset.Y = m_rDestinationRect.Y - (int)m_cEventRef.GetCurrentOffset().Y;                
+                m_rCurrentOffset.X = m_rDestinationRect.X - (int)m_cEventRef.GetCurrentOffset().X;
+                m_rCurrentOffset.Y = m_rDestinationRect.Y - (int)m_cEventRef.GetCurrentOffset().Y;                
             }
             return base.Update(gameTime);
         }
@@ -115,7 +115,7 @@ namespace WP7_Framework
             if(m_nImage != -1 && m_bIsVisible)
             {
                 // Since we're using this rectangle to draw, save off the current offsets by a temp rectangle
-                m_rDrawRect = m_vCurrentOffset;
+                m_rDrawRect = m_rCurrentOffset;
                 m_rDrawRect.X -= (int)m_cCamera.GetPosition().X;
                 m_rDrawRect.Y -= (int)m_cCamera.GetPosition().Y;
                 

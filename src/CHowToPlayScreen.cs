@@ -37,8 +37,8 @@ namespace WP7_Framework
             float y = (float)Game1.ScreenHeight / (float)480;
 
             m_fTransitionTime = fTransitionTime;
-            m_nStartAlpha = nStartAlpha;
-            m_nCurrentAlpha = m_nStartAlpha;
+            m_fStartAlpha = nStartAlpha;
+            m_fCurrentAlpha = m_fStartAlpha;
             m_bTransitionOff = false;
             m_bTransitionOn = true;
             m_vOriginPoint = vOriginPoint;
@@ -123,15 +123,15 @@ namespace WP7_Framework
             CTextureManager.GetInstance.DrawDebugSquare(new Rectangle(0, 0, Game1.ScreenWidth, Game1.ScreenHeight), Color.Black * 0.3f);
 
             // Draw the how to play image
-            CTextureManager.GetInstance.Draw(m_nHTPImage, m_rHTPRect, Color.White * m_nCurrentAlpha);
+            CTextureManager.GetInstance.Draw(m_nHTPImage, m_rHTPRect, Color.White * m_fCurrentAlpha);
 
             // Draw The Exit Button
             Rectangle rDrawRect = new Rectangle(m_cBack.m_rBackgroundRect.X, m_cBack.m_rBackgroundRect.Y, m_cBack.m_rBackgroundRect.Width, m_cBack.m_rBackgroundRect.Height);
-            CTextureManager.GetInstance.Draw(m_cBack.m_nBackgroundImage, rDrawRect, Color.White * m_nCurrentAlpha);
+            CTextureManager.GetInstance.Draw(m_cBack.m_nBackgroundImage, rDrawRect, Color.White * m_fCurrentAlpha);
 
             // Draw menu text
-            sSpriteBatch.DrawString(cSpriteFont, m_cBack.m_szEntryName, m_cBack.m_vOffset + new Vector2(8, 2), Color.Black * m_nCurrentAlpha);
-            sSpriteBatch.DrawString(cSpriteFont, m_cBack.m_szEntryName, m_cBack.m_vOffset, m_colorNotSelected * m_nCurrentAlpha);
+            sSpriteBatch.DrawString(cSpriteFont, m_cBack.m_szEntryName, m_cBack.m_vOffset + new Vector2(8, 2), Color.Black * m_fCurrentAlpha);
+            sSpriteBatch.DrawString(cSpriteFont, m_cBack.m_szEntryName, m_cBack.m_vOffset, m_colorNotSelected * m_fCurrentAlpha);
         }
         #endregion
     }

@@ -135,21 +135,21 @@ namespace WP7_Framework
 
                     nID = br.ReadInt32();
 
-                    Color rColor = new Color(0.05f, 0.1f, 0.05f, 1.0f);
+                    Color cColor = new Color(0.05f, 0.1f, 0.05f, 1.0f);
                     if(bIsBlock)
-                        rColor = Color.DarkKhaki;
+                        cColor = Color.DarkKhaki;
                     else if(bIsPlatform)
-                        rColor = Color.LightSteelBlue;
+                        cColor = Color.LightSteelBlue;
                     else if(bIsTrap)
-                        rColor = Color.Azure;
+                        cColor = Color.Azure;
                     else if(bIsGoal)
-                        rColor = Color.Gold;
+                        cColor = Color.Gold;
 
                     
                     if(nID >= 0)
-                        m_cLevelObjects[i] = new CGameObject(m_nTilesetImageID, rColor, rSourceRect, rDestinationRect, m_cEventTriggers[nID], bIsBlock, bIsTrap, bIsPlatform, bIsGoal);
+                        m_cLevelObjects[i] = new CGameObject(m_nTilesetImageID, cColor, rSourceRect, rDestinationRect, m_cEventTriggers[nID], bIsBlock, bIsTrap, bIsPlatform, bIsGoal);
                     else
-                        m_cLevelObjects[i] = new CGameObject(m_nTilesetImageID, rColor, rSourceRect, rDestinationRect, null, bIsBlock, bIsTrap, bIsPlatform, bIsGoal);
+                        m_cLevelObjects[i] = new CGameObject(m_nTilesetImageID, cColor, rSourceRect, rDestinationRect, null, bIsBlock, bIsTrap, bIsPlatform, bIsGoal);
                 }
 
 
@@ -221,9 +221,9 @@ namespace WP7_Framework
 
                     m_cStaticTraps[i] =  new CStaticTrap(-1, Color.White, rSourceRect, rDestinationRect);
                 
-                    CPointEmitter pFX = new CPointEmitter("Visual Effects/fxFiles/fire.zsp", -90.0f, 0.0f);
-                    pFX.SetPostion(new Vector2(rDestinationRect.Center.X, rDestinationRect.Center.Y));
-                    m_cVFX.Add(pFX);
+                    CPointEmitter cFX = new CPointEmitter("Visual Effects/fxFiles/fire.zsp", -90.0f, 0.0f);
+                    cFX.SetPosition(new Vector2(rDestinationRect.Center.X, rDestinationRect.Center.Y));
+                    m_cVFX.Add(cFX);
                 }
 
                 // Keys
@@ -249,7 +249,7 @@ namespace WP7_Framework
                     sourceRect.Height = 128;
 
                     CPointEmitter cFX = new CPointEmitter("Visual Effects/fxFiles/keyFX.zsp", -90.0f, 0.0f);
-                    cFX.SetPostion(new Vector2(destRect.X, destRect.Y));
+                    cFX.SetPosition(new Vector2(destRect.X, destRect.Y));
 
                     m_cKeys[i] = new CKey(nKeyImageID, Color.Gold, sourceRect, destRect, i + 1, cFX);
                 }
@@ -313,7 +313,7 @@ namespace WP7_Framework
                 if(m_cKeys[i].IsCollidable() && cPlayer.m_rDestinationRect.Intersects(m_cKeys[i].GetCollisionRect()) && cPlayer.IntersectPixels(cPlayer.m_rDestinationRect, cPlayer.m_cAnimation.GetCurrentPixels(), m_cKeys[i].GetCollisionRect(), m_cKeys[i].GetPixels(), m_cKeys[i].m_rSourceRect))
                 {
                     m_cKeyCollected.ResetEmitter();
-                    m_cKeyCollected.SetPostion(new Vector2(m_cKeys[i].m_rDestinationRect.Center.X, m_cKeys[i].m_rDestinationRect.Center.Y));
+                    m_cKeyCollected.SetPosition(new Vector2(m_cKeys[i].m_rDestinationRect.Center.X, m_cKeys[i].m_rDestinationRect.Center.Y));
                     m_cKeyCollected.UnpauseEffect();
 
                     m_sfxKey.Play(0.9f, 0.0f, 0.0f);

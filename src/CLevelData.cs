@@ -23,10 +23,10 @@ namespace WP7_Framework
             m_cKeyThree.TurnedOn = false;
         }
 
-        public CLevelData(CHudObject cKeyOne, CHudObject ckeyTwo, CHudObject cKeyThree, Rectangle rBackdrop)
+        public CLevelData(CHudObject cKeyOne, CHudObject cKeyTwo, CHudObject cKeyThree, Rectangle rBackdrop)
         {
             m_cKeyOne = cKeyOne;
-            m_cKeyTwo = ckeyTwo;
+            m_cKeyTwo = cKeyTwo;
             m_cKeyThree = cKeyThree;
 
             m_rBackDrop = rBackdrop;

@@ -56,8 +56,8 @@ namespace WP7_Framework
 
             // Initialize screen values  
             m_fTransitionTime = fTransitionTime;
-            m_nStartAlpha = nStartAlpha;
-            m_nCurrentAlpha = m_nStartAlpha;
+            m_fStartAlpha = nStartAlpha;
+            m_fCurrentAlpha = m_fStartAlpha;
             m_bTransitionOff = false;
             m_bTransitionOn = true;
             m_vOriginPoint = vOriginPoint;
@@ -92,11 +92,11 @@ namespace WP7_Framework
             foreach (string szFile in files)
             {
                 string szFullFileName = Path.GetFileNameWithoutExtension(szFile);
-                string szLevelCnt = szFullFileName.Remove(0, 3);
-                TLevelSelectEntry entry = new TLevelSelectEntry(szFullFileName, szLevelCnt, new Vector2(vOriginPoint.X, vOriginPoint.Y + fOffset), null, 0, false, false, false);
+                string szDisplayName = szFullFileName.Remove(0, 3);
+                TLevelSelectEntry entry = new TLevelSelectEntry(szFullFileName, szDisplayName, new Vector2(vOriginPoint.X, vOriginPoint.Y + fOffset), null, 0, false, false, false);
                 
-                string stringfile = szFullFileName.Substring(0, 3);
-                entry.m_nNumKeysToUnlock = System.Convert.ToInt32(stringfile);
+                string szKeysToUnlock = szFullFileName.Substring(0, 3);
+                entry.m_nNumKeysToUnlock = System.Convert.ToInt32(szKeysToUnlock);
 
                 if (cSettings.SettingExists(szFullFileName + "keyOne"))
                 {
@@ -270,7 +270,7 @@ namespace WP7_Framework
             // Draw the faded quad atth beginning to make everything easier to read  
             CTextureManager.GetInstance.DrawDebugSquare(new Rectangle(0, 0, Game1.ScreenWidth, Game1.ScreenHeight), Color.Black * 0.3f);
 
-            float fAlphaMod = (float)m_nCurrentAlpha / (float)255;
+            float fAlphaMod = (float)m_fCurrentAlpha / (float)255;
             for (int i = 0, nCnt = m_cLevelSelectEntries.Count; i < nCnt; ++i)
             {
                 TLevelSelectEntry cEntry = m_cLevelSelectEntries[i];

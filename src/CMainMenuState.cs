@@ -10,7 +10,7 @@ namespace WP7_Framework
 
         private TLevelSelectEntry m_cLevelSettings;
 
-        public int m_cBackgroundImage;
+        public int m_nBackgroundImage;
         public Rectangle m_rBackgroundRect;
 
         public string GetLevelToLoad()
@@ -28,18 +28,18 @@ namespace WP7_Framework
 
             m_cMenus = new System.Collections.Generic.List<IMenuScreen>();
 
-            m_cBackgroundImage = CTextureManager.GetInstance.LoadTexture("Backgrounds/Menu_Background");
+            m_nBackgroundImage = CTextureManager.GetInstance.LoadTexture("Backgrounds/Menu_Background");
             m_rBackgroundRect = new Rectangle(0, 0, Game1.ScreenWidth, Game1.ScreenHeight);
 
             m_cMenus.Add(cScreen);
         }
         public override int Update(GameTime gameTime)
         {
-            IMenuScreen.EScreenType nScreenReturn = m_cMenus[m_cMenus.Count - 1].Update(gameTime);
+            IMenuScreen.EScreenType eScreenReturn = m_cMenus[m_cMenus.Count - 1].Update(gameTime);
 
-            if (nScreenReturn != IMenuScreen.EScreenType.NO_SCREEN)
+            if (eScreenReturn != IMenuScreen.EScreenType.NO_SCREEN)
             {
-                switch (nScreenReturn)
+                switch (eScreenReturn)
                 {
                     case IMenuScreen.EScreenType.START_GAME:
                         {
@@ -125,7 +125,7 @@ namespace WP7_Framework
         {
             if (m_cMenus[m_cMenus.Count-1].m_eScreenType != IMenuScreen.EScreenType.PAUSE_SCREEN)
             {
-                CTextureManager.GetInstance.Draw(m_cBackgroundImage, m_rBackgroundRect, Color.White);
+                CTextureManager.GetInstance.Draw(m_nBackgroundImage, m_rBackgroundRect, Color.White);
             }
 
             m_cMenus[m_cMenus.Count - 1].Draw(m_cSpriteBatch,Game1.m_cSpriteFont);

@@ -13,8 +13,8 @@ namespace WP7_Framework
         public COptionsScreen(float fTransitionTime, byte nStartAlpha, Vector2 vOriginPoint, Vector2 vStartPos, float fTweenOffset, Vector2 vEndPos, Color colorNotSelected, Color colorSelected, SpriteFont cSpriteFont)
         {
             m_fTransitionTime = fTransitionTime;
-            m_nStartAlpha = nStartAlpha;
-            m_nCurrentAlpha = m_nStartAlpha;
+            m_fStartAlpha = nStartAlpha;
+            m_fCurrentAlpha = m_fStartAlpha;
 
             m_bTransitionOff = false;
             m_bTransitionOn = true;
@@ -95,10 +95,10 @@ namespace WP7_Framework
             for (int i = 0; i < nEntryCount; i++)
             {
                 sSpriteBatch.DrawString(cSpriteFont, m_cAllEntries[i].m_szEntryName,
-                                         m_vOriginPoint + m_cAllEntries[i].m_vOffset, m_colorNotSelected * m_nCurrentAlpha);
+                                         m_vOriginPoint + m_cAllEntries[i].m_vOffset, m_colorNotSelected * m_fCurrentAlpha);
             }
 
-            sSpriteBatch.DrawString(cSpriteFont, m_cBack.m_szEntryName, m_cBack.m_vOffset, m_colorNotSelected * m_nCurrentAlpha);
+            sSpriteBatch.DrawString(cSpriteFont, m_cBack.m_szEntryName, m_cBack.m_vOffset, m_colorNotSelected * m_fCurrentAlpha);
         }
     }
 }

@@ -84,19 +84,19 @@ namespace WP7_Framework
             if (m_fAge >= m_fParticleLifeSpan)
                 return true;
             
-            float nAgeAsPercentOfLifespan = m_fAge / m_fParticleLifeSpan;
+            float fAgeAsPercentOfLifespan = m_fAge / m_fParticleLifeSpan;
 
-            m_fAlpha = MathHelper.Lerp(m_fStartAlpha, m_fEndAlpha, nAgeAsPercentOfLifespan);
+            m_fAlpha = MathHelper.Lerp(m_fStartAlpha, m_fEndAlpha, fAgeAsPercentOfLifespan);
             m_fRotation += m_fRotationRate * fElapsed;
-            m_fScale = MathHelper.Lerp(m_fStartScale, m_fEndScale, nAgeAsPercentOfLifespan);
-            m_cColor = Color.Lerp(m_cStartColor, m_cEndColor, nAgeAsPercentOfLifespan);
+            m_fScale = MathHelper.Lerp(m_fStartScale, m_fEndScale, fAgeAsPercentOfLifespan);
+            m_cColor = Color.Lerp(m_cStartColor, m_cEndColor, fAgeAsPercentOfLifespan);
 
             return false;
         }
 
-        public void Draw(Vector2 cCameraPosition)
+        public void Draw(Vector2 vCameraPosition)
         {
-            Vector2.Subtract(ref m_vPosition, ref cCameraPosition, out m_vDrawPosition);
+            Vector2.Subtract(ref m_vPosition, ref vCameraPosition, out m_vDrawPosition);
             m_cTextureManager.Draw(m_nImageID, m_vDrawPosition, m_rSource, m_cColor * m_fAlpha, m_fRotation, m_vOrigin, m_fScale * Game1.ScreenWidth / 800.0f, 0.0f);
         }
     }

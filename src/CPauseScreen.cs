@@ -26,8 +26,8 @@ namespace WP7_Framework
 
 
             m_fTransitionTime = fTransitionTime;
-            m_nStartAlpha = nStartAlpha;
-            m_nCurrentAlpha = m_nStartAlpha;
+            m_fStartAlpha = nStartAlpha;
+            m_fCurrentAlpha = m_fStartAlpha;
 
             m_bTransitionOff = false;
             m_bTransitionOn = true;

@@ -7,7 +7,7 @@ namespace WP7_Framework
     {
         public virtual void Init(CCamera cCamera, IBaseObject cTarget, bool bSmoothTransition) { }
 
-        public virtual void Update(CCamera cCamera, IBaseObject cTarget, float fDeltaTime, ref Vector2 cCameraPosition) { }
+        public virtual void Update(CCamera cCamera, IBaseObject cTarget, float fDeltaTime, ref Vector2 vCameraPosition) { }
         public virtual void FlipCamera(bool bFlipReverse) { }
     }
 
@@ -84,8 +84,8 @@ namespace WP7_Framework
         /// <param name="cCamera"></param>
         /// <param name="cTarget"></param>
         /// <param name="fDeltaTime"></param>
-        /// <param name="cCameraPosition"></param>
-        public override void Update(CCamera cCamera, IBaseObject cTarget, float fDeltaTime, ref Vector2 cCameraPosition)
+        /// <param name="vCameraPosition"></param>
+        public override void Update(CCamera cCamera, IBaseObject cTarget, float fDeltaTime, ref Vector2 vCameraPosition)
         {
             m_vTargetPosition = new Vector2(cTarget.m_rDestinationRect.Center.X + m_vTargetOffset.X, cTarget.m_rDestinationRect.Center.Y + m_vTargetOffset.Y);
 
@@ -96,7 +96,7 @@ namespace WP7_Framework
                 // Create correction vector
                 Vector2.Subtract(ref m_vTargetPosition, ref vCamCenterPoint, out m_vVecTo);
                 Vector2.Multiply(ref m_vVecTo, m_fInterpolationSpeed * fDeltaTime, out m_vCorrectionVector);
-                Vector2.Add(ref cCameraPosition, ref m_vCorrectionVector, out m_vNewCameraPosition);
+                Vector2.Add(ref vCameraPosition, ref m_vCorrectionVector, out m_vNewCameraPosition);
 
                 cCamera.SetPosition(m_vNewCameraPosition);
             }

@@ -79,9 +79,9 @@ namespace WP7_Framework
             theSpriteBatch.Draw(textures[ImageID], rDestRect, rSourceRect, cColor, fRotation, origin, sFX, fLayer);
         }
 
-        public void Draw(int ImageID, Vector2 vPosition, Rectangle rSourceRect, Color cColor, float fRotation, Vector2 origin, float fScalse, SpriteEffects sFX, float fLayer)
+        public void Draw(int ImageID, Vector2 vPosition, Rectangle rSourceRect, Color cColor, float fRotation, Vector2 origin, float fScale, SpriteEffects sFX, float fLayer)
         {
-            theSpriteBatch.Draw(textures[ImageID], vPosition, rSourceRect, cColor, fRotation, origin, fScalse, sFX, fLayer);
+            theSpriteBatch.Draw(textures[ImageID], vPosition, rSourceRect, cColor, fRotation, origin, fScale, sFX, fLayer);
         }
 
         public void Draw(int ImageID, Vector2 position, Rectangle sourceRect, Color color, float rotation, Vector2 origin, float scale, float layer)

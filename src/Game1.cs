@@ -156,40 +156,40 @@ namespace WP7_Framework
                 case (int)CStateManager.EStateSelection.MAIN_MENU_STATE:
 
                     CStateManager.GetInstance.ClearStates();
-                    CMainMenuState CMainMenu = new CMainMenuState(new CMainMenuScreen(0.55f, 0, new Vector2(0.0f, 0.0f), new Vector2(-200.0f, 250.0f), 50.0f, new Vector2(100.0f, 250.0f), Color.White, Color.OrangeRed, m_cSpriteFont));
-                    CMainMenu.Init(Content, spriteBatch);
-                    CStateManager.GetInstance.PushState(CMainMenu);
+                    CMainMenuState cMainMenu = new CMainMenuState(new CMainMenuScreen(0.55f, 0, new Vector2(0.0f, 0.0f), new Vector2(-200.0f, 250.0f), 50.0f, new Vector2(100.0f, 250.0f), Color.White, Color.OrangeRed, m_cSpriteFont));
+                    cMainMenu.Init(Content, spriteBatch);
+                    CStateManager.GetInstance.PushState(cMainMenu);
                     break;
                 
                 case (int)CStateManager.EStateSelection.GAMEPLAY_STATE:
 
-                    CMainMenuState CReleventLevelMenu = (CMainMenuState)CStateManager.GetInstance.PopState();
-                    LevelToLoad = CReleventLevelMenu.GetLevelToLoad();
-                    LevelSettings = CReleventLevelMenu.LevelSettings();
+                    CMainMenuState cRelevantLevelMenu = (CMainMenuState)CStateManager.GetInstance.PopState();
+                    LevelToLoad = cRelevantLevelMenu.GetLevelToLoad();
+                    LevelSettings = cRelevantLevelMenu.LevelSettings();
 
                     CStateManager.GetInstance.ClearStates();                               
-                    CGameplayState CRelevantGameplayScreen = new CGameplayState();                    
-                    CRelevantGameplayScreen.Init(Content, spriteBatch);                    
-                    CRelevantGameplayScreen.LoadLevel(LevelToLoad, LevelSettings); // level ID                    
-                    CStateManager.GetInstance.PushState(CRelevantGameplayScreen);
+                    CGameplayState cRelevantGameplayScreen = new CGameplayState();                    
+                    cRelevantGameplayScreen.Init(Content, spriteBatch);                    
+                    cRelevantGameplayScreen.LoadLevel(LevelToLoad, LevelSettings); // level ID                    
+                    CStateManager.GetInstance.PushState(cRelevantGameplayScreen);
 
                     break;
 
                 case (int)CStateManager.EStateSelection.LEVEL_SELECT_STATE:
                  
                     CStateManager.GetInstance.ClearStates();
-                    CMainMenuState CLevelSelect = new CMainMenuState(new CLevelSelect(0.5f, 0, new Vector2(0.0f, 0.0f), new Vector2(100.0f, 100.0f), 60.0f, new Vector2(100.0f, 100.0f), Color.Goldenrod, Color.OrangeRed));
-                    CLevelSelect.Init(Content, spriteBatch);                    
-                    CStateManager.GetInstance.PushState(CLevelSelect);
+                    CMainMenuState cLevelSelect = new CMainMenuState(new CLevelSelect(0.5f, 0, new Vector2(0.0f, 0.0f), new Vector2(100.0f, 100.0f), 60.0f, new Vector2(100.0f, 100.0f), Color.Goldenrod, Color.OrangeRed));
+                    cLevelSelect.Init(Content, spriteBatch);                    
+                    CStateManager.GetInstance.PushState(cLevelSelect);
                    
                     break;
 
                 case (int)CStateManager.EStateSelection.PAUSE_MENU_STATE:
 
-                    CMainMenuState CPausedMenu = new CMainMenuState(new CPauseScreen(0.5f, 0, new Vector2(0.0f, 0.0f), new Vector2(100.0f, 250.0f), 60.0f, new Vector2(100.0f, 250.0f), 
+                    CMainMenuState cPausedMenu = new CMainMenuState(new CPauseScreen(0.5f, 0, new Vector2(0.0f, 0.0f), new Vector2(100.0f, 250.0f), 60.0f, new Vector2(100.0f, 250.0f), 
                                                                        Color.White, Color.OrangeRed, m_cSpriteFont));
-                    CPausedMenu.Init(Content, spriteBatch);                    
-                    CStateManager.GetInstance.PushState(CPausedMenu);
+                    cPausedMenu.Init(Content, spriteBatch);                    
+                    CStateManager.GetInstance.PushState(cPausedMenu);
 
                     break;
 
@@ -202,9 +202,9 @@ namespace WP7_Framework
                 case (int)CStateManager.EStateSelection.RELOAD_LEVEL_STATE:
 
                     CStateManager.GetInstance.PopState();
-                    CGameplayState RetryScreen = (CGameplayState)CStateManager.GetInstance.PopState();
-                    RetryScreen.LoadLevel(LevelToLoad, LevelSettings);
-                    CStateManager.GetInstance.PushState(RetryScreen);
+                    CGameplayState cRetryScreen = (CGameplayState)CStateManager.GetInstance.PopState();
+                    cRetryScreen.LoadLevel(LevelToLoad, LevelSettings);
+                    CStateManager.GetInstance.PushState(cRetryScreen);
 
                     break;
             }

@@ -41,7 +41,7 @@ namespace WP7_Framework
         protected Random m_rRand;
         protected CCamera m_cCamera;
 
-        public virtual void SetPostion(Vector2 vPosition)
+        public virtual void SetPosition(Vector2 vPosition)
         {
             m_vCenterPosition = vPosition;
         }

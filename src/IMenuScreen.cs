@@ -34,8 +34,8 @@ namespace WP7_Framework
         protected Color m_colorSelected;
         protected float m_fTransitionTime;
         protected float m_fCurrentTransitionTime;
-        protected float m_nStartAlpha;
-        protected float m_nCurrentAlpha;
+        protected float m_fStartAlpha;
+        protected float m_fCurrentAlpha;
 
         protected Vector2 m_vStartPos;
         protected Vector2 m_vEndPos;
@@ -75,11 +75,11 @@ namespace WP7_Framework
         {            
         }
 
-        public IMenuScreen(float fTransitionTime, float nStartAlpha, Vector2 vOriginPoint, Vector2 vStartPos, float fTweenOffset, Vector2 vEndPos, Color colorNotSelected, Color colorSelected, List<String> szEntryTexts, SpriteFont cSpriteFont)
+        public IMenuScreen(float fTransitionTime, float fStartAlpha, Vector2 vOriginPoint, Vector2 vStartPos, float fTweenOffset, Vector2 vEndPos, Color colorNotSelected, Color colorSelected, List<String> szEntryTexts, SpriteFont cSpriteFont)
         {
             m_fTransitionTime = fTransitionTime;
-            m_nStartAlpha = nStartAlpha;
-            m_nCurrentAlpha = m_nStartAlpha;
+            m_fStartAlpha = fStartAlpha;
+            m_fCurrentAlpha = m_fStartAlpha;
 
             m_bTransitionOff = false;
             m_bTransitionOn = true;
@@ -94,14 +94,14 @@ namespace WP7_Framework
 
            m_cAllEntries =  new List<TMenuEntry>();
 
-           float nOffset = 0.0f;
+           float fOffset = 0.0f;
            int nSize = szEntryTexts.Count;
            for (int i = 0; i < nSize; ++i)
            {
-               TMenuEntry cMenuEntry = new TMenuEntry(szEntryTexts[i], new Vector2(vOriginPoint.X, vOriginPoint.Y + nOffset), "none", cSpriteFont, null);
+               TMenuEntry cMenuEntry = new TMenuEntry(szEntryTexts[i], new Vector2(vOriginPoint.X, vOriginPoint.Y + fOffset), "none", cSpriteFont, null);
 
                m_cAllEntries.Add(cMenuEntry);
-               nOffset += fTweenOffset;
+               fOffset += fTweenOffset;
            }
                             
             m_eScreenType = EScreenType.NO_SCREEN;
@@ -120,16 +120,16 @@ namespace WP7_Framework
                 Rectangle cRect = new Rectangle((int)(m_cAllEntries[i].m_rBackgroundRect.X), (int)(m_cAllEntries[i].m_rBackgroundRect.Y), (int)(m_cAllEntries[i].m_rBackgroundRect.Width), (int)(m_cAllEntries[i].m_rBackgroundRect.Height));
                 cRect.X += (int)m_vOriginPoint.X;
                 cRect.Y += (int)m_vOriginPoint.Y;
-                CTextureManager.GetInstance.Draw(m_cAllEntries[i].m_nBackgroundImage, cRect, Color.White * m_nCurrentAlpha);
+                CTextureManager.GetInstance.Draw(m_cAllEntries[i].m_nBackgroundImage, cRect, Color.White * m_fCurrentAlpha);
                 DrawTextOutline(sSpriteBatch, cSpriteFont, i);
 
                 if (m_nSelected != i)
                 {
-                    sSpriteBatch.DrawString(cSpriteFont, m_cAllEntries[i].m_szEntryName, m_vOriginPoint + m_cAllEntries[i].m_vOffset, m_colorNotSelected * m_nCurrentAlpha);
+                    sSpriteBatch.DrawString(cSpriteFont, m_cAllEntries[i].m_szEntryName, m_vOriginPoint + m_cAllEntries[i].m_vOffset, m_colorNotSelected * m_fCurrentAlpha);
                 }
                 else
                 {
-                    sSpriteBatch.DrawString(cSpriteFont, m_cAllEntries[i].m_szEntryName, m_vOriginPoint + m_cAllEntries[i].m_vOffset, m_colorSelected * m_nCurrentAlpha);
+                    sSpriteBatch.DrawString(cSpriteFont, m_cAllEntries[i].m_szEntryName, m_vOriginPoint + m_cAllEntries[i].m_vOffset, m_colorSelected * m_fCurrentAlpha);
                 }
             }
         }
@@ -138,7 +138,7 @@ namespace WP7_Framework
         {
             if (m_cAllEntries.Count > 0)
             {
-                sSpriteBatch.DrawString(cSpriteFont, m_cAllEntries[i].m_szEntryName, new Vector2(8, 2) + m_vOriginPoint + m_cAllEntries[i].m_vOffset, Color.Black * m_nCurrentAlpha);            
+                sSpriteBatch.DrawString(cSpriteFont, m_cAllEntries[i].m_szEntryName, new Vector2(8, 2) + m_vOriginPoint + m_cAllEntries[i].m_vOffset, Color.Black * m_fCurrentAlpha);            
             }
         }
 
@@ -153,16 +153,16 @@ namespace WP7_Framework
             {
                 float q = m_fCurrentTransitionTime / m_fTransitionTime;
 
-                float fStart = m_nStartAlpha;
+                float fStart = m_fStartAlpha;
 
                 float alphaWeight = q * (1.0f - fStart);
-                m_nCurrentAlpha = fStart + alphaWeight;
+                m_fCurrentAlpha = fStart + alphaWeight;
                 m_vOriginPoint = m_vStartPos + (q * (m_vEndPos - m_vStartPos));            
 
             }
             else
             {
-                m_nCurrentAlpha = 255.0f;
+                m_fCurrentAlpha = 255.0f;
                 m_vOriginPoint = m_vEndPos;
                 m_fCurrentTransitionTime = m_fTransitionTime;
                 return false;
@@ -179,15 +179,15 @@ namespace WP7_Framework
             {
                 float q = m_fCurrentTransitionTime / m_fTransitionTime;
 
-                float fStart = m_nStartAlpha;
+                float fStart = m_fStartAlpha;
 
                 float alphaWeight = q * (1.0f - fStart);
-                m_nCurrentAlpha = fStart + alphaWeight;
+                m_fCurrentAlpha = fStart + alphaWeight;
                 m_vOriginPoint = m_vStartPos + (q * (m_vEndPos - m_vStartPos));            
             }
             else
             {
-                m_nCurrentAlpha = 255.0f;
+                m_fCurrentAlpha = 255.0f;
                 m_vOriginPoint = m_vStartPos;
                 m_fCurrentTransitionTime = 0.0f;
                 return false;

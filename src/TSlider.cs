@@ -7,14 +7,14 @@ namespace WP7_Framework
         public TSlider(string szUntouchedSlider, string szTouchedSlider, string szSliderBar, 
             Rectangle rSlider, Rectangle rSliderBar)
         {
-            m_tUntouchedSlider = CTextureManager.GetInstance.LoadTexture(szUntouchedSlider);
+            m_nUntouchedSlider = CTextureManager.GetInstance.LoadTexture(szUntouchedSlider);
             m_nTouchedSlider = CTextureManager.GetInstance.LoadTexture(szTouchedSlider);
             m_nSliderBar = CTextureManager.GetInstance.LoadTexture(szSliderBar);
             m_rSliderRectangle = rSlider;
             m_rSliderBarRectangle = rSliderBar;
         }
 
-        public int m_tUntouchedSlider;
+        public int m_nUntouchedSlider;
         public int m_nTouchedSlider;
         public int m_nSliderBar;
         public Rectangle m_rSliderRectangle;
