@@ -124,7 +124,7 @@ namespace WP7_Framework
         {
             if (m_bIsPlaying)
             {
-                m_fCurrentTime += (float)(gameTime.ElapsedGameTime.Milliseconds * .001f);
+                m_fCurrentTime += gameTime.ElapsedGameTime.Milliseconds * .001f;
                 if (m_fCurrentTime >= m_cFrames[m_nCurrentFrame].m_fTweenTime)
                 {
                     m_fCurrentTime = 0;

@@ -114,8 +114,7 @@ namespace WP7_Framework
             }
 
             // Back button
-            Rectangle cRect = new Rectangle((int)(m_cBack.m_rBackgroundRect.X ), (int)(m_cBack.m_rBackgroundRect.Y), (int)(m_cBack.m_rBackgroundRect.Width), (int)(m_cBack.m_rBackgroundRect.Height));
-            CTextureManager.GetInstance.Draw(m_cBack.m_nBackgroundImage, cRect, Color.White * m_fCurrentAlpha);
+            CTextureManager.GetInstance.Draw(m_cBack.m_nBackgroundImage, m_cBack.m_rBackgroundRect, Color.White * m_fCurrentAlpha);
             sSpriteBatch.DrawString(cSpriteFont, m_cBack.m_szEntryName, m_cBack.m_vOffset + new Vector2(8,2), Color.Black * m_fCurrentAlpha);
             sSpriteBatch.DrawString(cSpriteFont, m_cBack.m_szEntryName, m_cBack.m_vOffset, m_colorNotSelected * m_fCurrentAlpha);
         }

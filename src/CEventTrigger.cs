@@ -80,7 +80,7 @@ namespace WP7_Framework
             m_bHasBeenTriggered = false;
             m_bFinished = false;
             m_fCurrentTime = 0.0f;
-            m_vCurrentOffset = m_vStartPosition - m_vStartPosition;
+            m_vCurrentOffset = Vector2.Zero;
         }
 
         public override int Update(GameTime gameTime)

@@ -91,7 +91,7 @@ namespace WP7_Framework
                 m_cPixels = null;
             }
 
-            m_rCurrentOffset = new Rectangle(rDestinationRect.X, rDestinationRect.Y, rDestinationRect.Width, rDestinationRect.Height); 
+            m_rCurrentOffset = rDestinationRect;
         }
 
         public override int Update(GameTime gameTime)

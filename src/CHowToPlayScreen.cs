@@ -33,8 +33,8 @@ namespace WP7_Framework
         // Initialises the how to play screen
         public CHowToPlayScreen(float fTransitionTime, byte nStartAlpha, Vector2 vOriginPoint, Vector2 vStartPos, float fTweenOffset, Vector2 vEndPos, Color colorNotSelected, Color colorSelected, SpriteFont cSpriteFont)
         {
-            float x = (float)Game1.ScreenWidth / (float)800;
-            float y = (float)Game1.ScreenHeight / (float)480;
+            float fWidthRatio = Game1.ScreenWidth / 800.0f;
+            float fHeightRatio = Game1.ScreenHeight / 480.0f;
 
             m_fTransitionTime = fTransitionTime;
             m_fStartAlpha = nStartAlpha;
@@ -61,7 +61,7 @@ namespace WP7_Framework
                 fCurrentOffset += fTweenOffset;
             }
 
-            m_cBack = new TMenuEntry("Esc", new Vector2(600 * x, 375 * y), "Menus/rjs_button_half", cSpriteFont, null);
+            m_cBack = new TMenuEntry("Esc", new Vector2(600 * fWidthRatio, 375 * fHeightRatio), "Menus/rjs_button_half", cSpriteFont, null);
 
             m_eScreenType = IMenuScreen.EScreenType.HOW_TO_PLAY_SCREEN;
 
@@ -94,7 +94,7 @@ namespace WP7_Framework
             {
                 // Making sure the player actively pressed the back button
                 m_bBackWasDown = m_bBackIsDown;
-                m_bBackIsDown = (GamePad.GetState(PlayerIndex.One).Buttons.Back == ButtonState.Pressed || (Keyboard.GetState().IsKeyDown(Keys.Escape)) == true);
+                m_bBackIsDown = GamePad.GetState(PlayerIndex.One).Buttons.Back == ButtonState.Pressed || Keyboard.GetState().IsKeyDown(Keys.Escape);
 
                 if ((m_bBackIsDown == true) && (m_bBackWasDown == false))
                 {
@@ -126,8 +126,7 @@ namespace WP7_Framework
             CTextureManager.GetInstance.Draw(m_nHTPImage, m_rHTPRect, Color.White * m_fCurrentAlpha);
 
             // Draw The Exit Button
-            Rectangle rDrawRect = new Rectangle(m_cBack.m_rBackgroundRect.X, m_cBack.m_rBackgroundRect.Y, m_cBack.m_rBackgroundRect.Width, m_cBack.m_rBackgroundRect.Height);
-            CTextureManager.GetInstance.Draw(m_cBack.m_nBackgroundImage, rDrawRect, Color.White * m_fCurrentAlpha);
+            CTextureManager.GetInstance.Draw(m_cBack.m_nBackgroundImage, m_cBack.m_rBackgroundRect, Color.White * m_fCurrentAlpha);
 
             // Draw menu text
             sSpriteBatch.DrawString(cSpriteFont, m_cBack.m_szEntryName, m_cBack.m_vOffset + new Vector2(8, 2), Color.Black * m_fCurrentAlpha);

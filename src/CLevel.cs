@@ -123,7 +123,7 @@ namespace WP7_Framework
                     bDone1 = br.ReadBoolean();
                     bDone2 = br.ReadBoolean();
 
-                    rDestinationRect.X = (int)((float)br.ReadInt32() * (float)fWidthMod);
+                    rDestinationRect.X = (int)(br.ReadInt32() * fWidthMod);
                     rDestinationRect.Y = (int)(br.ReadInt32() * fHeightMod);
                     rDestinationRect.Width = (int)(br.ReadInt32() * fWidthMod * 1.015f);
                     rDestinationRect.Height = (int)(br.ReadInt32() * fHeightMod * 1.015f);

@@ -82,7 +82,7 @@ namespace WP7_Framework
             m_rKeyRect = new Rectangle(0,0,14,28);
             m_rDrawRect = new Rectangle(0,0,0,0);
 
-            this.m_cAllEntries = new List<TMenuEntry>();
+            m_cAllEntries = new List<TMenuEntry>();
             IEnumerable<string> files = CTextureManager.GetInstance.GetContentManager().Load<List<string>>("manifest");
             files = files.Where(file => Path.HasExtension(file));
 
@@ -270,7 +270,7 @@ namespace WP7_Framework
             // Draw the faded quad atth beginning to make everything easier to read  
             CTextureManager.GetInstance.DrawDebugSquare(new Rectangle(0, 0, Game1.ScreenWidth, Game1.ScreenHeight), Color.Black * 0.3f);
 
-            float fAlphaMod = (float)m_fCurrentAlpha / (float)255;
+            float fAlphaMod = m_fCurrentAlpha / 255.0f;
             for (int i = 0, nCnt = m_cLevelSelectEntries.Count; i < nCnt; ++i)
             {
                 TLevelSelectEntry cEntry = m_cLevelSelectEntries[i];
@@ -353,8 +353,7 @@ namespace WP7_Framework
             }
 
             // Draw the back text and the background  
-            Rectangle rRect = new Rectangle(m_cBack.m_rBackgroundRect.X,m_cBack.m_rBackgroundRect.Y,m_cBack.m_rBackgroundRect.Width, m_cBack.m_rBackgroundRect.Height);
-            CTextureManager.GetInstance.Draw(m_cBack.m_nBackgroundImage, rRect, Color.White * fAlphaMod);
+            CTextureManager.GetInstance.Draw(m_cBack.m_nBackgroundImage, m_cBack.m_rBackgroundRect, Color.White * fAlphaMod);
 
             // Draw shadow 
             sSpriteBatch.DrawString(cSpriteFont, m_cBack.m_szEntryName, m_cBack.m_vOffset + new Vector2(8.0f, 2.0f), Color.Black * fAlphaMod);

@@ -6,6 +6,7 @@ namespace WP7_Framework
     using Microsoft.Xna.Framework;
     using Microsoft.Xna.Framework.Graphics;
     using Microsoft.Xna.Framework.Input;
+    using Microsoft.Xna.Framework.Input.Touch;
 
     class CPauseScreen : IMenuScreen
     {
@@ -97,10 +98,10 @@ namespace WP7_Framework
             if (!m_bTransitionOff && !m_bTransitionOn)
             {
                 m_bUpWasDown = m_bUpIsDown;
-                m_bUpIsDown = GamePad.GetState(PlayerIndex.One).DPad.Up == ButtonState.Pressed ? true : Keyboard.GetState().IsKeyDown(Keys.Up) == true ? true : false;
+                m_bUpIsDown = GamePad.GetState(PlayerIndex.One).DPad.Up == ButtonState.Pressed || Keyboard.GetState().IsKeyDown(Keys.Up);
 
                 m_bDownWasDown = m_bDownIsDown;
-                m_bDownIsDown = GamePad.GetState(PlayerIndex.One).DPad.Down == ButtonState.Pressed ? true : Keyboard.GetState().IsKeyDown(Keys.Down) == true ? true : false;
+                m_bDownIsDown = GamePad.GetState(PlayerIndex.One).DPad.Down == ButtonState.Pressed || Keyboard.GetState().IsKeyDown(Keys.Down);
 
                 if (m_bUpIsDown && !m_bUpWasDown)
                 {
@@ -150,15 +151,14 @@ namespace WP7_Framework
                         PlayTransitionOffSound();
                     }
                 }
-                else if (Microsoft.Xna.Framework.Input.Touch.TouchPanel.IsGestureAvailable)
+                else if (TouchPanel.IsGestureAvailable)
                 {
-                    Microsoft.Xna.Framework.Input.Touch.GestureSample sample = Microsoft.Xna.Framework.Input.Touch.TouchPanel.ReadGesture();
+                    GestureSample sample = TouchPanel.ReadGesture();
 
-                    if (sample.GestureType == Microsoft.Xna.Framework.Input.Touch.GestureType.Tap)
+                    if (sample.GestureType == GestureType.Tap)
                     {
                         Vector2 vTouchPos = new Vector2(sample.Position.X, sample.Position.Y);
-                        TMenuEntry cUp = m_cAllEntries[0];
-                        if (cUp.MenuEntryTouched(vTouchPos, m_vOriginPoint + m_cAllEntries[0].m_vOffset))
+                        if (m_cAllEntries[0].MenuEntryTouched(vTouchPos, m_vOriginPoint + m_cAllEntries[0].m_vOffset))
                         {
                             // Selects Resume
                             m_eReturnType = IMenuScreen.EScreenType.START_GAME;

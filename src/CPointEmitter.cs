@@ -298,8 +298,7 @@ namespace WP7_Framework
 
         private Vector2 GetRandomVelocity(double fAngle)
         {
-            Vector2 vOutput = new Vector2((float)Math.Cos(fAngle), (float)Math.Sin(fAngle));
-            return vOutput;
+            return new Vector2((float)Math.Cos(fAngle), (float)Math.Sin(fAngle));
         }
 
         /// <summary>

@@ -27,8 +27,8 @@ namespace WP7_Framework
             m_rRafterRects= new List<Rectangle>();
             for (int i = 0; i < 5; i++)
             {
-                Rectangle rEnd = new Rectangle((int)(200 * i), (int)(0), (int)vEndSize.X, (int)vEndSize.Y);
-                Rectangle rRafter = new Rectangle((int)(200 * i), (int)(0), (int)vRafterSize.X, (int)vRafterSize.Y);
+                Rectangle rEnd = new Rectangle(200 * i, 0, (int)vEndSize.X, (int)vEndSize.Y);
+                Rectangle rRafter = new Rectangle(200 * i, 0, (int)vRafterSize.X, (int)vRafterSize.Y);
                 m_rEndRects.Add(rEnd);
                 m_rRafterRects.Add(rRafter);
             }
@@ -67,7 +67,7 @@ namespace WP7_Framework
                 // If we're on the right side, start scaling the hook
                 else if (m_rTempEnd.X > 400)
                 {
-                    float fScale = 1.0f - (((800) - m_rTempEnd.X) / (float)400);
+                    float fScale = 1.0f - ((800 - m_rTempEnd.X) / 400.0f);
                     m_rTempRafter.Width = (int)(m_nWidth * fScale);
                     m_rTempRafter.X = m_rTempEnd.X - m_rTempRafter.Width;
                 }
@@ -77,7 +77,7 @@ namespace WP7_Framework
                 else
                 {
                     m_rTempRafter.X = m_rTempEnd.X + m_rTempEnd.Width;
-                    float fScale = ((400) - m_rTempEnd.X) / (float)400;
+                    float fScale = (400 - m_rTempEnd.X) / 400.0f;
                     m_rTempRafter.Width = (int)(m_nWidth * fScale);
                 }
 

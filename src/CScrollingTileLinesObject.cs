@@ -56,7 +56,7 @@ namespace WP7_Framework
         {
             for (int i = 0; i < 8; ++i)
             {
-                float fXOffset = (float)(800 - (800 - m_rVerticalLines[i].X)) / 400.0f - 1.0f;
+                float fXOffset = m_rVerticalLines[i].X / 400.0f - 1.0f;
                 float fAngle = m_fAngleRange * fXOffset;
                 CTextureManager.GetInstance.Draw(m_nVerticalLines, m_rVerticalLines[i], new Rectangle(0,0,4,3), Color.White,fAngle,new Vector2(2.0f,0.0f),SpriteEffects.None,0.0f);
             }

@@ -50,8 +50,8 @@ namespace WP7_Framework
             if (m_nImage != -1 && m_bIsVisible)
             {
                 m_rDrawRect = m_rDestinationRect;
-                m_rDrawRect.X += (int)(m_cCamera.GetPosition().X); ;
-                m_rDrawRect.Y += (int)(m_cCamera.GetPosition().Y);
+                m_rDrawRect.X += (int)m_cCamera.GetPosition().X;
+                m_rDrawRect.Y += (int)m_cCamera.GetPosition().Y;
 
                 m_cTextureManager.Draw(m_nImage, m_rSourceRect, m_rDrawRect, m_cColor);
 

@@ -91,7 +91,7 @@ namespace WP7_Framework
 
         public void Draw(int ImageID, Vector2 vPosition, Rectangle rSourceRect)
         {
-            theSpriteBatch.Draw(textures[ImageID], vPosition, new Rectangle?(rSourceRect), Color.White);             
+            theSpriteBatch.Draw(textures[ImageID], vPosition, rSourceRect, Color.White);             
         }
 
         public void Draw(int nImageID, Rectangle rDestinationRect, Color cColor)

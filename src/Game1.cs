@@ -58,7 +58,7 @@ namespace WP7_Framework
 
         protected override void Initialize()
         {            
-            graphics.IsFullScreen            = (Fullscreen == 1)? true : false;
+            graphics.IsFullScreen            = Fullscreen == 1;
             graphics.PreferredBackBufferHeight = ScreenHeight;
             graphics.PreferredBackBufferWidth = ScreenWidth;
             graphics.PreferMultiSampling     = true;              

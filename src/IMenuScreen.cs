@@ -117,7 +117,7 @@ namespace WP7_Framework
             int nSize = m_cAllEntries.Count;
             for (int i = 0; i < nSize; ++i)
             {
-                Rectangle cRect = new Rectangle((int)(m_cAllEntries[i].m_rBackgroundRect.X), (int)(m_cAllEntries[i].m_rBackgroundRect.Y), (int)(m_cAllEntries[i].m_rBackgroundRect.Width), (int)(m_cAllEntries[i].m_rBackgroundRect.Height));
+                Rectangle cRect = m_cAllEntries[i].m_rBackgroundRect;
                 cRect.X += (int)m_vOriginPoint.X;
                 cRect.Y += (int)m_vOriginPoint.Y;
                 CTextureManager.GetInstance.Draw(m_cAllEntries[i].m_nBackgroundImage, cRect, Color.White * m_fCurrentAlpha);
