@@ -37,8 +37,8 @@ namespace WP7_Framework
         float fParticleRotationRate,
         Color cParticleStartColor,
         Color cParticleEndColor,
-        Blend bSource,
-        Blend bDestination,
+        Blend eSource,
+        Blend eDestination,
         float fParticleSpeed,
         float fParticleDirectionAngle)
         {
@@ -55,8 +55,8 @@ namespace WP7_Framework
             m_cCamera = CCamera.GetInstance;
             m_cInactiveParticles = new List<CParticle>();
             m_cActiveParticles = new List<CParticle>();
-            m_bSource = bSource;
-            m_bDestination = bDestination;
+            m_eSource = eSource;
+            m_eDestination = eDestination;
 
             m_rRand = new Random();
             for (int i = 0; i < m_nMaxParticlesToSpawn; ++i)
@@ -119,34 +119,34 @@ namespace WP7_Framework
                 int nStartBlendSrcValue = cReader.ReadInt32();
 
                 // Determine Source Blend
-                m_bSource = Blend.One;
+                m_eSource = Blend.One;
 
                 switch (nStartBlendSrcValue)
                 {
-                    case 0: m_bSource = Blend.One; break;
-                    case 1: m_bSource = Blend.SourceColor; break;
-                    case 2: m_bSource = Blend.InverseSourceColor; break;
-                    case 3: m_bSource = Blend.SourceAlpha; break;
-                    case 4: m_bSource = Blend.InverseSourceAlpha; break;
-                    case 5: m_bSource = Blend.SourceAlpha; break;
-                    case 6: m_bSource = Blend.InverseSourceAlpha; break;
-                    case 7: m_bSource = Blend.BlendFactor; break;
+                    case 0: m_eSource = Blend.One; break;
+                    case 1: m_eSource = Blend.SourceColor; break;
+                    case 2: m_eSource = Blend.InverseSourceColor; break;
+                    case 3: m_eSource = Blend.SourceAlpha; break;
+                    case 4: m_eSource = Blend.InverseSourceAlpha; break;
+                    case 5: m_eSource = Blend.SourceAlpha; break;
+                    case 6: m_eSource = Blend.InverseSourceAlpha; break;
+                    case 7: m_eSource = Blend.BlendFactor; break;
                 }
 
                 int nStartBlendDestValue = cReader.ReadInt32();
 
                 // Determine Destination Blend
-                m_bDestination = Blend.Zero;
+                m_eDestination = Blend.Zero;
 
                 switch (nStartBlendDestValue)
                 {
-                    case 0: m_bDestination = Blend.Zero; break;
-                    case 1: m_bDestination = Blend.One; break;
-                    case 2: m_bDestination = Blend.DestinationAlpha; break;
-                    case 3: m_bDestination = Blend.InverseDestinationAlpha; break;
-                    case 4: m_bDestination = Blend.DestinationColor; break;
-                    case 5: m_bDestination = Blend.InverseDestinationColor; break;
-                    case 6: m_bDestination = Blend.BlendFactor; break;
+                    case 0: m_eDestination = Blend.Zero; break;
+                    case 1: m_eDestination = Blend.One; break;
+                    case 2: m_eDestination = Blend.DestinationAlpha; break;
+                    case 3: m_eDestination = Blend.InverseDestinationAlpha; break;
+                    case 4: m_eDestination = Blend.DestinationColor; break;
+                    case 5: m_eDestination = Blend.InverseDestinationColor; break;
+                    case 6: m_eDestination = Blend.BlendFactor; break;
                 }
 
                 // Load particle start color

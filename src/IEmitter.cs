@@ -28,8 +28,8 @@ namespace WP7_Framework
         protected Vector2 m_vCenterPosition;
         protected int m_nParticleImageID;          //Particle image to be drawn to the screen
         protected CParticle[] m_cParticles;     //Array of particles
-        protected Blend m_bSource;
-        protected Blend m_bDestination;
+        protected Blend m_eSource;
+        protected Blend m_eDestination;
         protected List<CParticle> m_cInactiveParticles;      //List of inactive/deactive particles, helps with using particles without delete/adds
         protected List<CParticle> m_cActiveParticles;        //List of current active particles in the emitter
         protected float m_fSpawnRate;
